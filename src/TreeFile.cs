@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.IO;
 
@@ -33,6 +34,8 @@ namespace BayesTreesConverter
                 ReadNexus(Text, Translate);
             else if (Format == TREEFORMAT.PHYLIP)
                 ReadPhylip(Text);
+            else
+                ReadPag(Text);
 
             LinkTaxa(Translate);
         }
@@ -102,6 +105,30 @@ namespace BayesTreesConverter
             foreach (string Piece in Text.Split(';'))
                 if (Piece.Contains('('))
                     Trees.Add(new Tree(TreeChars(Piece)));
+        }
+
+        // Read the table of a PAG file, after its first line, as one unnamed tree.
+        private void ReadPag(string Text)
+        {
+            List<string[]> Rows = new List<string[]>();
+
+            foreach (string Line in Text.Split('\n').Skip(1))
+                if (Line.Trim().Length > 0)
+                    Rows.Add(Array.ConvertAll(Line.Split(','), F => F.Trim()));
+
+            // The root is the parent that is no line's name.
+            string Root = Rows.Find(R => !Rows.Exists(C => C[0] == R[1]))[1];
+            Trees.Add(new Tree(TreeChars(PagNode(Rows, Root))));
+        }
+
+        // The Newick text of a PAG node: a tip's name, or its children with their lengths in brackets.
+        private static string PagNode(List<string[]> Rows, string Name)
+        {
+            List<string[]> Children = Rows.FindAll(R => R[1] == Name);
+            if (Children.Count == 0)
+                return Name;
+
+            return "(" + string.Join(",", Children.ConvertAll(C => PagNode(Rows, C[0]) + ":" + C[2])) + ")";
         }
 
         // Link every tip to its taxon, numbering the names from 1 in the order the trees first give them.

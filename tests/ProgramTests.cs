@@ -36,6 +36,13 @@ namespace BayesTreesConverter.Tests
         }
 
         [Fact]
+        public void PagTableBuildsOneUnnamedTree()
+        {
+            string Output = Convert("pag", "3,1\nA, n1, 1.5, 0\nB,n1,2.5,1\n\nn1,root,0.5\nC,root,3,1\n");
+            Assert.Equal(Head + "\t\t1 A,\n\t\t2 B,\n\t\t3 C;\n\ttree tree_1 = ((1:1.5,2:2.5):0.5,3:3);\nend;\n", Output);
+        }
+
+        [Fact]
         public void UsageErrorWritesNothing()
         {
             Assert.Null(Convert("newick", "(A,B);", 1));
