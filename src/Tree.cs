@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.IO;
 
@@ -125,7 +126,7 @@ namespace BayesTreesConverter
                 do { Str.Append(TreeArr[Pos++]); } while (!StopToken(TreeArr[Pos]));
                 
                 // Convert the string into a double.
-                d = Convert.ToDouble(Str.ToString());
+                d = Convert.ToDouble(Str.ToString(), CultureInfo.InvariantCulture);
                 L.Add(d);
 
                 // Is there another branch length value.
@@ -148,8 +149,8 @@ namespace BayesTreesConverter
         {
             StringBuilder Str = new StringBuilder();
 
-            // While a number continue.
-            do { Str.Append(TreeArr[Pos++]); } while (!StopToken(TreeArr[Pos]));
+            // While a number continue; a quote ends the name and starts its label, unless the name is quoted.
+            do { Str.Append(TreeArr[Pos++]); } while (!StopToken(TreeArr[Pos]) && (TreeArr[Pos] != '\'' || Str[0] == '\''));
             N.TName = Str.ToString();
             N.Tip = true;
 
@@ -223,7 +224,7 @@ namespace BayesTreesConverter
             Out.Write(":");
             for (int t = 0; t < N.Lengths.Length; ++t)
             {
-                Out.Write("{0}", N.Lengths[t]);
+                Out.Write(N.Lengths[t].ToString(CultureInfo.InvariantCulture));
                 if (t != (N.Lengths.Length - 1))
                     Out.Write("|");
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -19,9 +20,17 @@ namespace BayesTreesConverter.Tests
         [Fact]
         public void NexusTranslatesTipsAndDropsLabelAndRootLength()
         {
-            string Output = Convert("nexus", "#NEXUS\nbegin trees;\n  Translate\n    1 Homo,\n    2 Pan,\n    3 Gorilla;\n"
-                + "  tree first = [&R] ((1:0.1,2:0.2):0.3,3:0.4);\n"
-                + "  TREE second = [&R] ((1:0.15|0.5,Pongo:0.25)'lab':0.35,2:0.45):0.9;\nend;\n");
+            // Under a culture with a decimal comma the lengths are still read and written with a point.
+            CultureInfo Culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            string Output;
+            try
+            {
+                Output = Convert("nexus", "#NEXUS\nbegin trees;\n  Translate\n    1 Homo,\n    2 Pan,\n    3 Gorilla;\n"
+                    + "  tree first = [&R] ((1:0.1,2:0.2):0.3,3:0.4);\n"
+                    + "  TREE second = [&R] ((1:0.15|0.5,Pongo'tip':0.25)'lab':0.35,2:0.45):0.9;\nend;\n");
+            }
+            finally { CultureInfo.CurrentCulture = Culture; }
             Assert.Equal(Head + "\t\t1 Homo,\n\t\t2 Pan,\n\t\t3 Gorilla,\n\t\t4 Pongo;\n"
                 + "\ttree first = ((1:0.1,2:0.2):0.3,3:0.4);\n"
                 + "\ttree second = ((1:0.15|0.5,4:0.25):0.35,2:0.45);\nend;\n", Output);
@@ -30,9 +39,9 @@ namespace BayesTreesConverter.Tests
         [Fact]
         public void PhylipNumbersNamesInOrderOfFirstUse()
         {
-            string Output = Convert("PHYLIP", "2\n((A:1, B:2):3,\n C:4);\n(C,(B:2,A:3):0.5);\n");
-            Assert.Equal(Head + "\t\t1 A,\n\t\t2 B,\n\t\t3 C;\n"
-                + "\ttree tree_1 = ((1:1,2:2):3,3:4);\n\ttree tree_2 = (3,(2:2,1:3):0.5);\nend;\n", Output);
+            string Output = Convert("PHYLIP", "2\n((A:1, B:2):3,\n C:4);\n('D',(B:2,A:3):0.5);\n");
+            Assert.Equal(Head + "\t\t1 A,\n\t\t2 B,\n\t\t3 C,\n\t\t4 'D';\n"
+                + "\ttree tree_1 = ((1:1,2:2):3,3:4);\n\ttree tree_2 = (4,(2:2,1:3):0.5);\nend;\n", Output);
         }
 
         [Fact]
