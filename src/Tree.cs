@@ -102,7 +102,7 @@ namespace BayesTreesConverter
         // Obtain the branch length.
         private void GetBranchLength(Node N, char[] TreeArr, ref int Pos)
         {
-            bool More;
+            bool Done;
             List<double> L = new List<double>();
             double d;
             StringBuilder Str;
@@ -119,7 +119,7 @@ namespace BayesTreesConverter
             do
             {
                 // Assume there are no more.
-                More = true;
+                Done = true;
                 Str = new StringBuilder();
 
                 // While a number continue.
@@ -133,9 +133,9 @@ namespace BayesTreesConverter
                 if (TreeArr[Pos] == '|')
                 {
                     ++Pos;
-                    More = false;
+                    Done = false;
                 }
-            } while (!More);
+            } while (!Done);
 
 
             // Create the branch length
