@@ -104,7 +104,6 @@ namespace BayesTreesConverter
         {
             bool Done;
             List<double> L = new List<double>();
-            double d;
             StringBuilder Str;
 
             // Just exit if not needed.
@@ -126,8 +125,7 @@ namespace BayesTreesConverter
                 do { Str.Append(TreeArr[Pos++]); } while (!StopToken(TreeArr[Pos]));
                 
                 // Convert the string into a double.
-                d = Convert.ToDouble(Str.ToString(), CultureInfo.InvariantCulture);
-                L.Add(d);
+                L.Add(Convert.ToDouble(Str.ToString(), CultureInfo.InvariantCulture));
 
                 // Is there another branch length value.
                 if (TreeArr[Pos] == '|')
@@ -256,7 +254,7 @@ namespace BayesTreesConverter
             Out.Write(")");
 
             // The root's own branch length is never written, even when one was parsed.
-            if ((object)N != (object)Root)
+            if (N != Root)
             {
                 // the own branch length.
                 WriteBranch(N, Out);
